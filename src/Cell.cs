@@ -124,9 +124,9 @@ public class Cell : MonoBehaviour
         line2.sprite = line1.sprite = isDisable ? spriteLine1 : spriteLine;
         line2.transform.localScale = line1.transform.localScale = new Vector3(1, dx == LevelGamePlayManager.Instance.Width ? -1 : 1, 1);
 
-        // stage is split by Height for both axes; with Height 5, stage 12 gives lsCell[2, 2].
-        int idX = stage % LevelGamePlayManager.Instance.Height;
-        int idY = stage / LevelGamePlayManager.Instance.Height;
+        // stage is split by Width for both axes; with Width 5, stage 12 gives lsCell[2, 2].
+        int idX = stage % LevelGamePlayManager.Instance.Width;
+        int idY = stage / LevelGamePlayManager.Instance.Width;
 
         // An outside cell on the left takes its path from its inner neighbour and joins that path
         // only when the ids match.
@@ -580,7 +580,7 @@ public class Cell : MonoBehaviour
     /// <param name="param"></param>
     public void RemoveLine(Cell param)
     {
-        SoundManager.Instance.PlaySoundCell(1);
+        SoundManager.Instance.PlaySoundCell(SoundCellID.RemoveLine);
         param.isEnd = true;
         if (!param.isDisable)
         {
@@ -590,7 +590,7 @@ public class Cell : MonoBehaviour
         }
         else
         {
-            param.cellPathTrue2.enabled = false;
+            param.line2.enabled = false;
         }
         SetDefault(true);
     }

@@ -92,6 +92,8 @@ public class GamePlayManager : MonoBehaviour, IDragHandler, IPointerDownHandler
     {
         API.Instance.ShowBanner();
         panelComplete.gameObject.SetActive(true);
+        // Passing a level saves the next one as the stage's progress.
+        GameManager.IdLevel = ConvertMap.level + 1;
         SoundManager.Instance.PlaySoundGamePlay(SoundGamePlayID.final_success);
         // Cleared before the delay so CheckComplete ignores further moves while the panel is
         // pending.
@@ -185,7 +187,7 @@ public class GamePlayManager : MonoBehaviour, IDragHandler, IPointerDownHandler
             {
                 // Only cells adjacent along an axis are accepted, so a fast drag that skips cells
                 // does nothing until the pointer returns next to the head.
-                if (cellBegin.CheckAxis(cell, false) == Axis.None)
+                if (cellBegin.CheckAxis(cell, false) == AxisLine.None)
                 {
                     return;
                 }

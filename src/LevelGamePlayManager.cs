@@ -108,15 +108,15 @@ public class LevelGamePlayManager : MonoBehaviour
                     {
                         // Border stage numbers name the board cell on the opposite edge, which the
                         // wrap links below reach.
-                        stage = (i + 1) * Height - 1;
+                        stage = (i + 1) * Width - 1;
                     }
                     else if (j == Width)
                     {
-                        stage = i * Height;
+                        stage = i * Width;
                     }
                     else if (i == -1)
                     {
-                        stage = Height * Width - (Height - j);
+                        stage = Height * Width - (Width - j);
                     }
                     else if (i == Height)
                     {
@@ -143,10 +143,9 @@ public class LevelGamePlayManager : MonoBehaviour
             {
                 for (int cell = ends[0]; cell <= ends[1]; cell++)
                 {
-                    // Cell indices decode with Height here but encode with Width above, so these
-                    // agree only on square boards.
-                    int x = cell % Height;
-                    int y = cell / Height;
+                    // Cell indices decode with Width, as they are made above.
+                    int x = cell % Width;
+                    int y = cell / Width;
                     lsCell[x, y].H = true;
                 }
             }
@@ -154,8 +153,8 @@ public class LevelGamePlayManager : MonoBehaviour
             {
                 for (int start = ends[0]; start <= ends[1]; start += Width)
                 {
-                    int x = start % Height;
-                    int y = start / Height;
+                    int x = start % Width;
+                    int y = start / Width;
                     lsCell[x, y].V = true;
                 }
             }
@@ -168,15 +167,15 @@ public class LevelGamePlayManager : MonoBehaviour
 
             for (int j = 0; j < path.Length; j++)
             {
-                int x = path[j] % Height;
-                int y = path[j] / Height;
+                int x = path[j] % Width;
+                int y = path[j] / Width;
                 if (j > 0)
                 {
-                    lsCell[x, y].cellPathTrue1 = lsCell[path[j - 1] % Height, path[j - 1] / Height];
+                    lsCell[x, y].cellPathTrue1 = lsCell[path[j - 1] % Width, path[j - 1] / Width];
                 }
                 if (j < path.Length - 1)
                 {
-                    lsCell[x, y].cellPathTrue2 = lsCell[path[j + 1] % Height, path[j + 1] / Height];
+                    lsCell[x, y].cellPathTrue2 = lsCell[path[j + 1] % Width, path[j + 1] / Width];
                 }
                 if (j == 0 || j == path.Length - 1)
                 {
@@ -335,7 +334,8 @@ public class LevelGamePlayManager : MonoBehaviour
         }
         StartCoroutine(check((rs) =>
         {
-            if (rs)
+            // isPlay is read again here: several checks may be pending when the first one completes.
+            if (rs && GamePlayManager.isPlay)
             {
                 GamePlayManager.Instance.ShowPanelComplete();
             }
