@@ -162,9 +162,13 @@ public class GameScene
         return new[] { node }.Concat(Enumerable.Range(0, node.transform.childCount).SelectMany(i => All(node.transform.GetChild(i).gameObject)));
     }
 
+    /// <summary>
+    /// The names from below the scene's root down to the node, joined by "/".
+    /// </summary>
     static string PathOf(GameObject node)
     {
-        return node.transform.parent == null ? node.name : PathOf(node.transform.parent.gameObject) + "/" + node.name;
+        var parent = node.transform.parent;
+        return parent == null || parent.parent == null ? node.name : PathOf(parent.gameObject) + "/" + node.name;
     }
 
     /// <summary>
@@ -182,11 +186,19 @@ public class GameScene
     /// </summary>
     GameObject HitAt(string col, string row, out Vector3 position)
     {
-        var cells = board.transform;
-        var cell = Enumerable.Range(0, cells.childCount).Select(i => cells.GetChild(i).GetComponent<Cell>())
-            .LastOrDefault(c => c.gameObject.activeInHierarchy && c.dx == int.Parse(col) && c.dy == int.Parse(row));
+        var cell = Cells().LastOrDefault(c => c.gameObject.activeInHierarchy && c.dx == int.Parse(col) && c.dy == int.Parse(row));
         position = cell ? cell.transform.position : Input.mousePosition;
-        return cell ? cell.gameObject : cells.parent.gameObject;
+        return cell ? cell.gameObject : board.transform.parent.gameObject;
+    }
+
+    static string Id(Cell cell)
+    {
+        return cell.id < 0 ? "." : cell.id + "";
+    }
+
+    IEnumerable<Cell> Cells()
+    {
+        return Enumerable.Range(0, board.transform.childCount).Select(i => board.transform.GetChild(i).GetComponent<Cell>());
     }
 
     public void Run(string line)
@@ -278,7 +290,7 @@ public class GameScene
             Console.WriteLine("text " + PathOf(text.gameObject) + ": " + text.text);
         }
         Console.WriteLine("buttons: " + string.Join(", ", visible.Where(n => n.GetComponent<Button>() && !n.GetComponent<ButtonLevel>())
-            .Select(n => PathOf(n).Substring(6) + (n.GetComponent<Button>().interactable ? "" : " (off)") + " " + n.GetComponent<Image>().sprite)));
+            .Select(n => PathOf(n) + (n.GetComponent<Button>().interactable ? "" : " (off)") + (n.GetComponent<Image>().sprite ? " " + n.GetComponent<Image>().sprite : ""))));
         var level = LevelManager.Instance;
         if (level && level.gameObject.activeInHierarchy)
         {
@@ -291,13 +303,12 @@ public class GameScene
         {
             for (int row = 0; row < board.Height; row++)
             {
-                Console.WriteLine("  " + string.Join(" ", Enumerable.Range(0, board.Width).Select(col => board.lsCell[col, row].id < 0 ? "." : board.lsCell[col, row].id + "")));
+                Console.WriteLine("  " + string.Join(" ", Enumerable.Range(0, board.Width).Select(col => Id(board.lsCell[col, row]))));
             }
-            var edges = Enumerable.Range(0, board.transform.childCount).Select(i => board.transform.GetChild(i).GetComponent<Cell>())
-                .Where(c => c.isDisable && c.gameObject.activeInHierarchy).OrderBy(c => c.dy).ThenBy(c => c.dx).ToList();
+            var edges = Cells().Where(c => c.isDisable && c.gameObject.activeInHierarchy).OrderBy(c => c.dy).ThenBy(c => c.dx).ToList();
             if (edges.Count > 0)
             {
-                Console.WriteLine("wrap cells: " + string.Join(" ", edges.Select(c => "(" + c.dx + "," + c.dy + ")=" + (c.id < 0 ? "." : c.id + ""))));
+                Console.WriteLine("wrap cells: " + string.Join(" ", edges.Select(c => "(" + c.dx + "," + c.dy + ")=" + Id(c))));
             }
             var tint = GamePlayManager.Instance.imgShader;
             Console.WriteLine("glow at " + Find("Lighting").transform.position + ", tint " + (tint.enabled ? tint.color + " at " + tint.transform.position : "off"));

@@ -74,6 +74,13 @@ public class JobTests
         PlayerPrefs.SetInt("Easymax", 20);
         var shown = Play("click Easy", "wait 2", "show");
         Assert.Contains("page 2 at x -300: 16 level0, 17 level0, 18 level0, 19 level0, 20 level1 pulsing, 21 level1 locked", shown);
+        var pulse = scene.Find("Level 20").transform;
+        var scales = Enumerable.Range(0, 12).Select(_ =>
+        {
+            Play("wait 0.1");
+            return pulse.localScale.x;
+        }).ToList();
+        Assert.InRange(scales.Max() - scales.Min(), 0.05f, 0.1f);
         Assert.Equal("dot0", scene.Find("Dot 2").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Equal("dot1", scene.Find("Dot 1").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Contains("Level 21 is not interactable", Play("click Level 21"));
@@ -119,7 +126,7 @@ public class JobTests
         Assert.Contains("GamePlay/Level: LEVEL: 1\n", shown);
         Assert.Contains("GamePlay/Pets: " + pets + "\n", shown);
         Assert.Contains("GamePlay/Size: " + size + "\n", shown);
-        Assert.Contains("GamePlay/Prev (off) , GamePlay/Reload , GamePlay/Next (off)", shown);
+        Assert.Contains("GamePlay/Prev (off), GamePlay/Reload, GamePlay/Next (off)", shown);
         Assert.Contains(Rows(board.Split('|')), shown);
     }
 
@@ -190,7 +197,7 @@ public class JobTests
         Assert.Contains(Rows("0 1 . . ."), shown);
         shown = Play("click Next", "show");
         Assert.Contains("LEVEL: 2\n", shown);
-        Assert.Contains("GamePlay/Prev , GamePlay/Reload , GamePlay/Next (off)", shown);
+        Assert.Contains("GamePlay/Prev, GamePlay/Reload, GamePlay/Next (off)", shown);
         Assert.Contains("LEVEL: 1\n", Play("click Prev", "show"));
         Play(Easy1);
         Assert.Contains("LEVEL: 2\n", Play("wait 2.5", "click Next", "show"));
