@@ -28,8 +28,7 @@ public class JobTests
     /// </summary>
     static string[] Draw(params string[] paths)
     {
-        return paths.SelectMany(p => p.Split(' ', 3)).Select((w, i) => i % 3 == 0 ? "touch " + w : i % 3 == 1 ? w : "drag " + w)
-            .Chunk(3).SelectMany(c => new[] { c[0] + " " + c[1], c[2], "release" }).ToArray();
+        return paths.Select(p => p.Split(' ', 3)).SelectMany(w => new[] { "touch " + w[0] + " " + w[1], "drag " + w[2], "release" }).ToArray();
     }
 
     static string Rows(params string[] rows)
