@@ -29,7 +29,6 @@ public class GameScene
         var sound = root.AddComponent<SoundManager>();
         sound.sourceBg = root.AddComponent<AudioSource>();
         sound.sourceBg.clip = new AudioClip { name = "music" };
-        sound.sourceBg.loop = true;
         sound.sourceEffect = root.AddComponent<AudioSource>();
         sound.clipsGamePlay = Enum.GetNames(typeof(SoundGamePlayID)).Select(n => new AudioClip { name = n }).ToArray();
         sound.clipsCell = Enum.GetNames(typeof(SoundCellID)).Select(n => new AudioClip { name = n }).ToArray();

@@ -239,7 +239,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
         public bool isPlaying;
 
         public void Play() { isPlaying = true; Log("play " + clip); }
@@ -289,7 +288,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, time;
+        public static float time;
     }
 
     public class TextAsset : Object
@@ -422,7 +421,6 @@ namespace UnityEngine
         /// <summary>One frame: Start before a behaviour's first Update, then coroutines, tweens and OnGUI.</summary>
         public static void Frame(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             foreach (var behaviour in Running())
             {
