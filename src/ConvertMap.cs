@@ -31,10 +31,12 @@ public class ConvertMap : MonoBehaviour
         }
         else
         {
-            // Unclamped here, so IdLevel may send the player home when it goes past 150.
+            // IdLevel may send the player home when this goes past 150; level then takes its
+            // clamped value, so the list is not read out of range.
             level += delta;
         }
         GameManager.IdLevel = level;
+        level = GameManager.IdLevel;
         // The stage comes from the saved int, so IdStage must have been set before this runs.
         string lsLevel = data[PlayerPrefs.GetInt("stage")].text.Trim();
         string[] ss = lsLevel.Split('\n');
@@ -110,6 +112,7 @@ public class ConvertMap : MonoBehaviour
         EventDispatcher.Instance.PostEvent(global::EventID.DisableCell);
         level += param;
         GameManager.IdLevel = level;
+        level = GameManager.IdLevel;
         // Levels are 1-based; the data must hold at least level lines.
         lvManager.InitLevel(levels[level - 1]);
         GamePlayManager.Instance.txtLevel.text = "LEVEL: " + level.ToString();

@@ -92,8 +92,9 @@ public class GamePlayManager : MonoBehaviour, IDragHandler, IPointerDownHandler
     {
         API.Instance.ShowBanner();
         panelComplete.gameObject.SetActive(true);
-        // Passing a level saves the next one as the stage's progress.
-        GameManager.IdLevel = ConvertMap.level + 1;
+        // Passing a level saves the next one as the stage's progress; after the last level, Next
+        // sends the player home.
+        GameManager.IdLevel = Mathf.Min(ConvertMap.level + 1, 150);
         SoundManager.Instance.PlaySoundGamePlay(SoundGamePlayID.final_success);
         // Cleared before the delay so CheckComplete ignores further moves while the panel is
         // pending.

@@ -217,6 +217,7 @@ namespace UnityEngine
     {
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static int Max(int a, int b) { return a > b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
     }
 
     /// <summary>Kept in memory for the run.</summary>

@@ -240,6 +240,7 @@ public class JobTests
         Play("click Easy", "click Level 1");
         Assert.Contains("LEVEL: 2\n", Play("gui Next Level", "show"));
         Assert.Contains("LEVEL: 1\n", Play("gui Prev Level", "show"));
+        Assert.Contains(Rows("0 1 . . ."), Play("gui Prev Level", "show"));
         Assert.Contains(Rows("0 1 . . .", "0 2 . . 1"), Play("gui Hint", "show"));
         Assert.Contains("Size: 6x6", Play("type 3", "gui Load Level", "show"));
     }
