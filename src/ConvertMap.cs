@@ -47,8 +47,7 @@ public class ConvertMap : MonoBehaviour
             // ids.
             string[] t = item.Split(';');
             string[] level = t[0].Split(',');
-            Lv lv;
-            lv = new Lv();
+            Lv lv = new Lv();
             // A "_" marks an extended size; its first 2 characters are dropped before parsing, so
             // "_x5" becomes 5.
             isExtend = level[0].Contains("_");
@@ -109,7 +108,7 @@ public class ConvertMap : MonoBehaviour
         GamePlayManager.Hint = 0;
         GamePlayManager.Instance.SetHint();
         // Every cell is turned off before the new layout brings back the ones it uses.
-        EventDispatcher.Instance.PostEvent(global::EventID.DisableCell);
+        EventDispatcher.Instance.PostEvent(EventID.DisableCell);
         level += param;
         GameManager.IdLevel = level;
         level = GameManager.IdLevel;

@@ -18,8 +18,7 @@ public class HomeManager : MonoBehaviour
         btnMore.onClick.AddListener(OnClickMore);
         // A stored "sound" value of 0, the default when unset, means sound on; any other value
         // mutes.
-        var a = PlayerPrefs.GetInt("sound") == 0 ? 1 : 0;
-        AudioListener.volume = a;
+        AudioListener.volume = PlayerPrefs.GetInt("sound") == 0 ? 1 : 0;
     }
 
     private void OnClickEasy()

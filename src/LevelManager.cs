@@ -72,7 +72,7 @@ public class LevelManager : MonoBehaviour
         maxLevel = Mathf.Clamp(PlayerPrefs.GetInt(GameManager.IdStage + "max"), currentLevel, 150);
         // Must run after maxLevel is set, because every ButtonLevel reads it to decide lock and
         // pulse.
-        dorteDex.EventDispatcher.Instance.PostEvent(EventID.ButtonLevel, null);
+        EventDispatcher.Instance.PostEvent(EventID.ButtonLevel, null);
         // There are 15 levels per page, e.g. level 31 opens page 2.
         horizontal.SetPosWithPage((currentLevel - 1) / 15, true);
     }
