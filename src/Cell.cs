@@ -41,37 +41,37 @@ public class Cell : MonoBehaviour
     public bool isEnd;
     public Image skeCell;
 
-    private const string sTATE_NORMAL_HIT = "normal-hit";
-    private const string sTATE_NORMAL = "normal";
-    private const string sTATE_HIT = "hit";
-    private const string sTATE_HIT_BACK = "hit-back";
+    private const string stateNormalHit = "normal-hit";
+    private const string stateNormal = "normal";
+    private const string stateHit = "hit";
+    private const string stateHitBack = "hit-back";
     public static string STATE_NORMAL
 
     {
         get
         {
-            return sTATE_NORMAL;
+            return stateNormal;
         }
     }
     public static string STATE_HIT
     {
         get
         {
-            return sTATE_HIT;
+            return stateHit;
         }
     }
     public static string STATE_HIT_BACK
     {
         get
         {
-            return sTATE_HIT_BACK;
+            return stateHitBack;
         }
     }
     public static string STATE_NORMAL_HIT
     {
         get
         {
-            return sTATE_NORMAL_HIT;
+            return stateNormalHit;
         }
     }
 

@@ -39,49 +39,49 @@ public class ConvertMap : MonoBehaviour
         level = GameManager.IdLevel;
         // The stage comes from the saved int, so IdStage must have been set before this runs.
         string lsLevel = data[PlayerPrefs.GetInt("stage")].text.Trim();
-        string[] ss = lsLevel.Split('\n');
+        string[] lines = lsLevel.Split('\n');
         levels = new List<Lv>();
-        foreach (var item in ss)
+        foreach (var line in lines)
         {
             // Line format: a header of comma fields, then ';' groups each holding one path of cell
             // ids.
-            string[] t = item.Split(';');
-            string[] level = t[0].Split(',');
+            string[] groups = line.Split(';');
+            string[] header = groups[0].Split(',');
             Lv lv = new Lv();
             // A "_" marks an extended size; its first 2 characters are dropped before parsing, so
             // "_x5" becomes 5.
-            isExtend = level[0].Contains("_");
+            isExtend = header[0].Contains("_");
             int w = 0;
             int h = 0;
             // "7:9" gives width 7 and height 9; a single number gives a square.
-            if (level[0].Contains(":"))
+            if (header[0].Contains(":"))
             {
-                string[] size = level[0].Remove(0, isExtend ? 2 : 0).Split(':');
+                string[] size = header[0].Remove(0, isExtend ? 2 : 0).Split(':');
                 w = int.Parse(size[0]);
                 h = int.Parse(size[1]);
             }
             else
             {
-                w = h = int.Parse(level[0].Remove(0, isExtend ? 2 : 0));
+                w = h = int.Parse(header[0].Remove(0, isExtend ? 2 : 0));
             }
             lv.Width = w;
             lv.Height = h;
             // Field 1 is skipped; fields 2 and 3 must exist or indexing throws.
-            lv.Level = int.Parse(level[2]);
-            lv.Count = int.Parse(level[3]);
+            lv.Level = int.Parse(header[2]);
+            lv.Count = int.Parse(header[3]);
             lv.Map = new List<int[]>();
-            if (level.Length > 6)
+            if (header.Length > 6)
             {
-                string[] s = level[6].Split(':');
+                string[] s = header[6].Split(':');
                 for (int j = 0; j < s.Length; j++)
                 {
                     lv.Map.Add(s[j].Split('|').Select(int.Parse).ToArray());
                 }
             }
             lv.DisableCells = new List<int>();
-            if (level.Length > 5 && level[5].Length > 0)
+            if (header.Length > 5 && header[5].Length > 0)
             {
-                string[] s = level[5].Split(':');
+                string[] s = header[5].Split(':');
                 for (int j = 0; j < s.Length; j++)
                 {
                     // Each disabled entry has "_0" removed before parsing, so "12_0" becomes 12.
@@ -89,9 +89,9 @@ public class ConvertMap : MonoBehaviour
                 }
             }
             lv.Path = new List<int[]>();
-            for (int i = 1; i < t.Length; i++)
+            for (int i = 1; i < groups.Length; i++)
             {
-                int[] arrayID = t[i].Split(',').Select(int.Parse).ToArray();
+                int[] arrayID = groups[i].Split(',').Select(int.Parse).ToArray();
                 lv.Path.Add(arrayID);
             }
             levels.Add(lv);

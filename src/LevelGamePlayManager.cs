@@ -141,11 +141,11 @@ public class LevelGamePlayManager : MonoBehaviour
         {
             if ((ends[1] - ends[0]) % Width != 0)
             {
-                for (int cell = ends[0]; cell <= ends[1]; cell++)
+                for (int id = ends[0]; id <= ends[1]; id++)
                 {
                     // Cell indices decode with Width, as they are made above.
-                    int x = cell % Width;
-                    int y = cell / Width;
+                    int x = id % Width;
+                    int y = id / Width;
                     lsCell[x, y].H = true;
                 }
             }
