@@ -8,15 +8,15 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job played from the start on the host's scene, with fresh prefs, reading what it prints.
+/// Each part of the game played from the start on the host's scene, with fresh prefs, reading what it prints.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     static readonly string[] Easy1 = Draw("0 0 0 1 0 2 0 3 0 4", "1 0 2 0 3 0 4 0 4 1", "1 1 2 1 3 1 3 2 4 2 4 3 4 4", "2 2 1 2 1 3 1 4 2 4", "2 3 3 3 3 4");
     readonly StringWriter output = new StringWriter();
     GameScene scene;
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Console.SetOut(output);
