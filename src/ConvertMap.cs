@@ -31,12 +31,10 @@ public class ConvertMap : MonoBehaviour
         }
         else
         {
-            // IdLevel may send the player home when this goes past 150; level then takes its
-            // clamped value, so the list is not read out of range.
+            // Unclamped here, so IdLevel may send the player home when it goes past 150.
             level += delta;
         }
         GameManager.IdLevel = level;
-        level = GameManager.IdLevel;
         // The stage comes from the saved int, so IdStage must have been set before this runs.
         string lsLevel = data[PlayerPrefs.GetInt("stage")].text.Trim();
         string[] lines = lsLevel.Split('\n');
@@ -111,6 +109,7 @@ public class ConvertMap : MonoBehaviour
         EventDispatcher.Instance.PostEvent(EventID.DisableCell);
         level += param;
         GameManager.IdLevel = level;
+        // level takes IdLevel's clamped value, so the list is not read out of range.
         level = GameManager.IdLevel;
         // Levels are 1-based; the data must hold at least level lines.
         lvManager.InitLevel(levels[level - 1]);
